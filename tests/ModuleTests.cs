@@ -5,7 +5,8 @@ using System.Runtime.InteropServices;
 using Xunit;
 
 /// <summary>
-/// The two jobs through Module, with out buffers allocated, read and freed as its doc comments say.
+/// Finding instruments and describing a status through Module, with out buffers allocated, read
+/// and freed as its doc comments say.
 /// </summary>
 public class ModuleTests : IDisposable {
     [DllImport("libc")]
